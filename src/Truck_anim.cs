@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class Truck_anim : MonoBehaviour {
+	
+	
+	private Vector3 saved;
+	
+	// Use this for initialization
+	void Start () {
+		
+		saved = transform.position;
+		
+		// The truck drives the path back and forth, taking 120 seconds per pass.
+		iTween.MoveTo(gameObject, iTween.Hash("path", iTweenPath.GetPath(GetComponent<iTweenPath>().pathName), "loopType", iTween.LoopType.pingPong, "time", 120f, "orienttopath", true));
+	}
+	
+	void Update () {
+		
+		
+		Vector3 VectorDif = saved - transform.position;
+		// saved updates only after the truck moves, so a stopped truck keeps its heading and
+		// LookRotation never gets a zero vector.
+		if (VectorDif != Vector3.zero)  {
+			Quaternion newRot = Quaternion.LookRotation(VectorDif, new Vector3(0,1,0));
+			transform.rotation = Quaternion.Lerp(transform.rotation, newRot, Time.deltaTime*5f);
+			saved = transform.position;
+		}
+	}
+}
