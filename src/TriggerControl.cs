@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum ForkStates { Up, Down, Stop };
+
 public class TriggerControl : MonoBehaviour {
 	
 	public static TriggerControl THIS;

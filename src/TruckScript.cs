@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum TruckType { Load, Unload };
+
 public class TruckScript : MonoBehaviour {
 	
 	public TruckType type;
