@@ -196,7 +196,7 @@ public static class Host {
 	}
 
 	static string Show (GameObject g) {
-		List<string> lines = new List<string> { g.name + ": position " + g.transform.position + ", rotation " + g.transform.rotation.eulerAngles };
+		List<string> lines = new List<string> { g.name + " (" + g.tag + "): position " + g.transform.position + ", rotation " + g.transform.rotation.eulerAngles };
 		foreach (Component c in g.GetComponents<Component>()) {
 			const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
 			IEnumerable<(string, Func<object>)> members = c.GetType().GetFields(flags).Select(f => (f.Name, (Func<object>)(() => f.GetValue(c))))

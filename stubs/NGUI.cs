@@ -30,7 +30,7 @@ public abstract class UITweener : MonoBehaviour {
 	public void PlayForward () { direction = 1; enabled = true; }
 	public void PlayReverse () { direction = -1; enabled = true; }
 	public void ResetToBeginning () { factor = direction > 0 ? 0 : 1; }
-	void Update () {
+	protected void Update () {
 		factor = Mathf.Clamp(factor + direction * Time.deltaTime / duration, 0f, 1f);
 		Apply(factor);
 		if (factor == (direction > 0 ? 1 : 0)) enabled = false;
