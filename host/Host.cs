@@ -36,7 +36,7 @@ public static class Host {
 			boxes[i] = Obj("Box" + (i + 1), null, Vector3.zero, typeof(Rigidbody), typeof(Collider), typeof(Box));
 			boxes[i].tag = "Box";
 			Resources.Add(boxes[i].name, boxes[i]);
-			Resources.Add("BoxIcons/" + boxes[i].name, Obj(boxes[i].name, null, Vector3.zero));
+			Resources.Add("BoxIcons/" + boxes[i].name, Obj(boxes[i].name + "Icon", null, Vector3.zero));
 		}
 		Engine.Load(0);
 	}
@@ -196,7 +196,8 @@ public static class Host {
 	}
 
 	static string Show (GameObject g) {
-		List<string> lines = new List<string> { g.name + " (" + g.tag + "): position " + g.transform.position + ", rotation " + g.transform.rotation.eulerAngles };
+		List<string> lines = new List<string> { g.name + " (" + g.tag + "): position " + g.transform.position + ", rotation " + g.transform.rotation.eulerAngles
+			+ (g.transform.childCount > 0 ? ", children " + Text(g.transform.Cast<Transform>().ToList()) : "") };
 		foreach (Component c in g.GetComponents<Component>()) {
 			const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
 			IEnumerable<(string, Func<object>)> members = c.GetType().GetFields(flags).Select(f => (f.Name, (Func<object>)(() => f.GetValue(c))))

@@ -209,7 +209,7 @@ namespace UnityEngine {
 			if (pending >= 0) Load(pending);
 		}
 		static void Send (string method) {
-			foreach (MonoBehaviour b in Behaviours()) if (!b.destroyed) Call(b, method, null);
+			foreach (MonoBehaviour b in Behaviours()) if (b.started && !b.destroyed) Call(b, method, null);
 		}
 		static void Remove (Object o) {
 			GameObject g = o as GameObject;
