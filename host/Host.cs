@@ -35,7 +35,7 @@ public static class Host {
 		for (int i = 0; i < 4; i++) {
 			boxes[i] = Obj("Box" + (i + 1), null, Vector3.zero, typeof(Rigidbody), typeof(Collider), typeof(Box));
 			boxes[i].tag = "Box";
-			Resources.Add(boxes[i].name, boxes[i]);
+			Resources.Add(boxes[i].name, boxes[i]); // a prefab, kept out of the scene
 			Resources.Add("BoxIcons/" + boxes[i].name, Obj(boxes[i].name + "Icon", null, Vector3.zero));
 		}
 		Engine.Load(0);

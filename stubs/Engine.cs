@@ -167,7 +167,7 @@ namespace UnityEngine {
 			foreach (Transform t in g.transform) Wake(t.gameObject);
 		}
 		// Unity logs an exception from a script and goes on.
-		public static void Call (Component c, string method, object arg) {
+		internal static void Call (Component c, string method, object arg) {
 			MonoBehaviour b = c as MonoBehaviour;
 			if (!b || !b.enabled || !b.gameObject.active) return;
 			MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
