@@ -100,8 +100,10 @@ public static class Host {
 		Obj("Arrow", typeof(SpriteRenderer), typeof(Arrow));
 		foreach (string n in new[] { "Fork", "Lift" })
 			Obj(n, typeof(TriggerGUI)).GetComponent<TriggerGUI>().positions = new float[] { 0, 10, 20, 30, 40, 50 };
-		Pad("LeftPad", "LeftJoystick", OnJoypad.JoystickAxis.Vertical);
-		Pad("RightPad", "RightJoystick", OnJoypad.JoystickAxis.Horizontal);
+		GameObject root = Obj("UI Root");
+		root.transform.localScale = Vector3.one * 2f / Screen.height;
+		Pad(root, "LeftPad", "LeftJoystick", OnJoypad.JoystickAxis.Vertical, -500);
+		Pad(root, "RightPad", "RightJoystick", OnJoypad.JoystickAxis.Horizontal, 500);
 		foreach (string n in new[] { "Up", "Down", "Menu", "Again", "Pause", "Reset", "Next", "Sound", "Camera" })
 			Obj(n, typeof(Buttons), typeof(UIButton));
 
@@ -116,9 +118,10 @@ public static class Host {
 		truck.AddComponent<Truck_anim>();
 	}
 
-	// The knob sits at the world origin inside its pad, as NGUI's tiny UI root scale leaves it.
-	static void Pad (string pad, string knob, OnJoypad.JoystickAxis axis) {
-		GameObject p = Obj(pad, typeof(UISprite));
+	// Each pad sits in a bottom corner of the screen, under a root that scales pixels to world units
+	// as NGUI's does.
+	static void Pad (GameObject root, string pad, string knob, OnJoypad.JoystickAxis axis, float x) {
+		GameObject p = Obj(pad, root, new Vector3(x, -250, 0), typeof(UISprite));
 		p.GetComponent<UISprite>().width = p.GetComponent<UISprite>().height = 200;
 		GameObject k = Obj(knob, p, Vector3.zero, typeof(UISprite));
 		k.GetComponent<UISprite>().width = k.GetComponent<UISprite>().height = 40;
@@ -196,7 +199,8 @@ public static class Host {
 	}
 
 	static string Show (GameObject g) {
-		List<string> lines = new List<string> { g.name + " (" + g.tag + "): position " + g.transform.position + ", rotation " + g.transform.rotation.eulerAngles
+		List<string> lines = new List<string> { g.name + " (" + g.tag + "): position " + g.transform.position
+			+ (g.transform.parent ? ", local " + g.transform.localPosition : "") + ", rotation " + g.transform.rotation.eulerAngles
 			+ (g.transform.childCount > 0 ? ", children " + Text(g.transform.Cast<Transform>().ToList()) : "") };
 		foreach (Component c in g.GetComponents<Component>()) {
 			const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;

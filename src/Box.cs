@@ -31,7 +31,7 @@ public class Box : MonoBehaviour {
 		{
 		if (o.localPosition.y==-55f){flags[0]=-55f;}
 		if (o.localPosition.y==-85f){flags[1]=-85f;}
-		if (o.localPosition.y==-140f){flags[2]=-140f;}
+		if (o.localPosition.y==-115f){flags[2]=-115f;}
 		}
 		for (int i = 0; i<flags.Length; i++) {
 				if (flags [i] == 0) {

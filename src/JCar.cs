@@ -270,7 +270,7 @@ public class JCar : MonoBehaviour
 		 
 		// update motor
 		motorRPM = 0.95f*motorRPM + 0.05f*Mathf.Abs( rpm * gears[currentGear] );
-		if ( motorRPM > 1.0f ) motorRPM = 1.0f;
+		if ( motorRPM > 5500.0f ) motorRPM = 5500.0f;
                  
 		int index = (int)(motorRPM / efficiencyTableStep);
 		// Keeps the index within the table.

@@ -36,25 +36,25 @@ public class OnJoypad : MonoBehaviour
             bS = btn.CalculateBounds(transform.parent);
             bP = pad.CalculateBounds();
 			print(bS+", "+bP);
-            center = btn.transform.position;
+            center = btn.transform.localPosition;
             if (axis == JoystickAxis.Horizontal)
             {
                 // The knob travels along one axis around its start position, by the pad's
                 // half-width less half the knob's half-width. With pad extents.x 100 and knob
                 // extents.x 20, it moves 90 either side.
-                min = new Vector3(transform.position.x - (bP.extents.x - bS.extents.x / 2), transform.position.y, 0);
-                max = new Vector3(bP.extents.x - bS.extents.x / 2 + transform.position.x, transform.position.y, 0);
+                min = new Vector3(transform.localPosition.x - (bP.extents.x - bS.extents.x / 2), transform.localPosition.y, 0);
+                max = new Vector3(bP.extents.x - bS.extents.x / 2 + transform.localPosition.x, transform.localPosition.y, 0);
             }
             else
             {
-                min = new Vector3(transform.position.x, transform.position.y - (bP.extents.y - bS.extents.y / 2), 0);
-                max = new Vector3(transform.position.x, bP.extents.y - bS.extents.y / 2 + transform.position.y, 0);
+                min = new Vector3(transform.localPosition.x, transform.localPosition.y - (bP.extents.y - bS.extents.y / 2), 0);
+                max = new Vector3(transform.localPosition.x, bP.extents.y - bS.extents.y / 2 + transform.localPosition.y, 0);
             }
 		}
 		// The tweens are added at runtime. drag disables the position tween so the knob follows
 		// input, and AnimateBack turns it back on.
 		tS = gameObject.AddComponent<TweenPosition>();
-        tA = pad.gameObject.AddComponent<TweenAlpha>();
+        tA = (pad ? pad.gameObject : gameObject).AddComponent<TweenAlpha>();
         tA.enabled = false;
         tA.from = 1f;
         // Pressing fades the pad from full alpha to 75/255, about 0.29. Release plays it in

@@ -80,6 +80,7 @@ public class TruckScript : MonoBehaviour {
 			
 				// The truck leaves two seconds after its box is carried out, unless the box comes
 				// back first.
+				CancelInvoke ("TruckLeave");
 				Invoke ("TruckLeave", 2);
 			}
 		}
@@ -87,6 +88,7 @@ public class TruckScript : MonoBehaviour {
 			// The truck leaves only once the right box is aboard and the player has backed out.
 			if (coll.tag == "Player" && loaded){
 				StartCancel = false;
+				CancelInvoke ("TruckLeave");
 				Invoke ("TruckLeave", 2);
 			}
 		}

@@ -17,7 +17,7 @@ public class Truck_anim : MonoBehaviour {
 	void Update () {
 		
 		
-		Vector3 VectorDif = saved - transform.position;
+		Vector3 VectorDif = transform.position - saved;
 		// saved updates only after the truck moves, so a stopped truck keeps its heading and
 		// LookRotation never gets a zero vector.
 		if (VectorDif != Vector3.zero)  {

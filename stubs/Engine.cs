@@ -105,6 +105,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public void Invoke (string methodName, float time) { Engine.invokes.Add((this, methodName, Time.time + time)); }
+		public void CancelInvoke (string methodName) { Engine.invokes.RemoveAll(i => i.b == this && i.method == methodName); }
 		public static void print (object message) { Debug.Log(message); }
 	}
 
@@ -127,10 +128,13 @@ namespace UnityEngine {
 				rotation = r;
 			}
 		}
+		// The parents' scales multiplied, as long as nothing is rotated between them.
+		internal Vector3 scale { get { return parent is null ? localScale : Vector3.Scale(parent.scale, localScale); } }
 		public Vector3 position {
-			get { return parent is null ? localPosition : parent.position + parent.rotation * localPosition; }
-			set { localPosition = parent is null ? value : parent.rotation.Inverse * (value - parent.position); }
+			get { return parent is null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parent.scale, localPosition); }
+			set { localPosition = parent is null ? value : parent.Local(value); }
 		}
+		internal Vector3 Local (Vector3 world) { Vector3 v = rotation.Inverse * (world - position), s = scale; return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z); }
 		public Quaternion rotation {
 			get { return parent is null ? localRotation : parent.rotation * localRotation; }
 			set { localRotation = parent is null ? value : parent.rotation.Inverse * value; }

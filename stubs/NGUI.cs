@@ -12,7 +12,7 @@ public class UISprite : MonoBehaviour {
 	// Centre and half-size of the widget, relative to itself or to another transform.
 	public Bounds CalculateBounds () { return new Bounds(Vector3.zero, new Vector3(width, height, 0)); }
 	public Bounds CalculateBounds (Transform relativeTo) {
-		return new Bounds(relativeTo.rotation.Inverse * (transform.position - relativeTo.position), new Vector3(width, height, 0));
+		return new Bounds(relativeTo.Local(transform.position), new Vector3(width, height, 0));
 	}
 }
 

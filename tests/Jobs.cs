@@ -62,6 +62,10 @@ public class Jobs {
 		Assert.Equal(0f, wheels[2].motorTorque);
 		Assert.Equal(-15f, wheels[0].steerAngle);
 		Assert.Equal(0f, wheels[3].steerAngle);
+		// Wheels turning as the car rolls run the engine up until its sound plays.
+		foreach (WheelCollider w in wheels) w.rpm = 300;
+		Run("frames 1");
+		Assert.True(Get<AudioSource>("Forklift").isPlaying);
 		// Pulling back in first gear shifts to reverse with the brake on, then drives backward.
 		Run("axis Vertical -1", "frames 2");
 		Assert.Equal(2000f, wheels[0].brakeTorque);
@@ -81,7 +85,7 @@ public class Jobs {
 		OnJoypad left = Get<OnJoypad>("LeftJoystick");
 		Run("hold LeftJoystick", "drag LeftJoystick 0 200", "frames 1");
 		Assert.Equal(1f, left.dXY);
-		Assert.Equal(90f, left.transform.localPosition.y);
+		Assert.Equal(new Vector3(0, 90, 0), left.transform.localPosition);
 		Run("release LeftJoystick");
 		Assert.Equal(0f, left.dXY);
 		Run("frames 60");
@@ -205,7 +209,8 @@ public class Jobs {
 		// The forklift coming back within 2 s cancels the departure.
 		Run("enter LoadTruck " + box.name, "exit LoadTruck Forklift", "frames 50", "enter LoadTruck Forklift", "frames 100");
 		Assert.Equal(0, MainScript.THIS.score);
-		Run("exit LoadTruck Forklift", "frames 105");
+		// Backing out, in and out again waits for the last exit and leaves once.
+		Run("exit LoadTruck Forklift", "frames 25", "enter LoadTruck Forklift", "exit LoadTruck Forklift", "frames 105");
 		Assert.Equal(100, MainScript.THIS.score);
 		Assert.False(icon);
 		Assert.Same(Find("LoadTruck").transform, box.transform.parent);
