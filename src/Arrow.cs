@@ -22,10 +22,6 @@ public class Arrow : MonoBehaviour {
 		
 		if (angle < 0) {angle += 360;}
 
-		Vector3 diff = (MainScript.THIS.CarringBox.GetComponent<Box>().WaitingShelv.transform.position-transform.position);
-		Vector3 orientation = transform.forward;
-		float angle2 = Vector3.Angle(diff, orientation);
-		
 		// It rotates around z only, so the arrow stays in the screen plane.
 		transform.localRotation = Quaternion.Euler(0f, 0f, angle);
 		}

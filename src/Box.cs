@@ -16,8 +16,6 @@ public class Box : MonoBehaviour {
 
 	public void AddUnloadTask()
 	{
-	boxIcon = Resources.Load("BoxIcons/"+name) as GameObject;
-	
 	CreateShelvZone();
 		// "(Clone)" is stripped so an instantiated box finds the icon prefab named after the
 		// original.
@@ -43,7 +41,6 @@ public class Box : MonoBehaviour {
 
 	public void AddLoadTask()
 	{
-		boxIcon = Resources.Load("BoxIcons/"+name) as GameObject;
 		boxIcon =(GameObject) Instantiate(Resources.Load("BoxIcons/"+name.Replace("(Clone)",string.Empty)));
 		boxIcon.transform.parent = GameObject.Find("LoadBoxes").transform;
 				boxIcon.transform.localScale = Vector3.one*0.4f;

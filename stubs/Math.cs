@@ -31,7 +31,6 @@ namespace UnityEngine {
 		public static float Dot (Vector3 a, Vector3 b) { return a.x*b.x + a.y*b.y + a.z*b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3(a.y*b.z - a.z*b.y, a.z*b.x - a.x*b.z, a.x*b.y - a.y*b.x); }
 		public static float Distance (Vector3 a, Vector3 b) { return (a-b).magnitude; }
-		public static float Angle (Vector3 a, Vector3 b) { return (float)System.Math.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f)) * Mathf.Rad2Deg; }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { return a + (b-a)*Mathf.Clamp(t, 0f, 1f); }
 		public override string ToString () { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 		internal SN.Vector3 N { get { return new SN.Vector3(x, y, z); } }
