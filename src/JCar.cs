@@ -100,12 +100,12 @@ public class JCar : MonoBehaviour
 		joystickRight = GameObject.Find("RightJoystick").GetComponent<OnJoypad>();
 		wheels = new WheelData[4];
 		// Front, Back or All selects the motor wheels. Only the front pair steers.
-		bool m1 = wheelDrive == JWheelDrive.Front || wheelDrive == JWheelDrive.All;
-		bool m2 = wheelDrive == JWheelDrive.Back || wheelDrive == JWheelDrive.All;
-		wheels[0] = SetWheelParams( wheelFR, maxSteerAngle, m1 );
-		wheels[1] = SetWheelParams( wheelFL, maxSteerAngle, m1 );
-		wheels[2] = SetWheelParams( wheelBR, 0, m2 );
-		wheels[3] = SetWheelParams( wheelBL, 0, m2 );
+		bool frontMotor = wheelDrive == JWheelDrive.Front || wheelDrive == JWheelDrive.All;
+		bool backMotor = wheelDrive == JWheelDrive.Back || wheelDrive == JWheelDrive.All;
+		wheels[0] = SetWheelParams( wheelFR, maxSteerAngle, frontMotor );
+		wheels[1] = SetWheelParams( wheelFL, maxSteerAngle, frontMotor );
+		wheels[2] = SetWheelParams( wheelBR, 0, backMotor );
+		wheels[3] = SetWheelParams( wheelBL, 0, backMotor );
  
 		foreach( WheelData data in wheels ) {
 		WheelCollider col = data.col;

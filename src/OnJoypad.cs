@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Linq;
  
 //! A more refined version of drag on screen. Would work nicely for moving a character on screen.
 //! Attach it to a much smaller collider, on a sprite for instance.

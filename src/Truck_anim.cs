@@ -21,7 +21,7 @@ public class Truck_anim : MonoBehaviour {
 		// saved updates only after the truck moves, so a stopped truck keeps its heading and
 		// LookRotation never gets a zero vector.
 		if (VectorDif != Vector3.zero)  {
-			Quaternion newRot = Quaternion.LookRotation(VectorDif, new Vector3(0,1,0));
+			Quaternion newRot = Quaternion.LookRotation(VectorDif, Vector3.up);
 			transform.rotation = Quaternion.Lerp(transform.rotation, newRot, Time.deltaTime*5f);
 			saved = transform.position;
 		}
